@@ -1,0 +1,49 @@
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Navigation;
+using Microsoft.WindowsAzure.MobileServices;
+using eyeofdrone;
+
+
+namespace eyeofdrone
+{ 
+    //////////////////////Mainpage////////////////
+    public sealed partial class MainPage : Page
+    {
+        /// <summary>
+        /// Taken from App.MobileService when the page is constructed, so that client must already
+        /// exist before the first navigation here. Nothing on this page reads or writes the table
+        /// yet.
+        /// </summary>
+        private IMobileServiceTable<UserProfile> _UserProfileTable = App.MobileService.GetTable<UserProfile>();
+        public MainPage()
+        {
+            InitializeComponent();
+        }
+
+        private void dashboardBtn_Click(object sender, RoutedEventArgs e)
+        {
+            // Pushes Dashboard onto this page's Frame, so Back returns here.
+            Frame.Navigate(typeof(Dashboard));
+        }
+        private void pilotBtn_Click(object sender, RoutedEventArgs e)
+        {
+            Frame.Navigate(typeof(Pilot));
+        }
+
+
+        private void universalDashboardBtn_Click(object sender, RoutedEventArgs e)
+        {
+          this.Frame.Navigate(typeof(DroneDashboard));
+        }
+    
+
+        /// <summary>
+        /// Empty, so arriving at this page loads nothing.
+        /// </summary>
+        protected async override void OnNavigatedTo(NavigationEventArgs e)
+        {
+        }
+    }
+
+}
