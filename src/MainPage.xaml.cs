@@ -1,8 +1,10 @@
+using System;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
 using Microsoft.WindowsAzure.MobileServices;
 using eyeofdrone;
+using Newtonsoft.Json.Linq;
 
 
 namespace eyeofdrone
@@ -19,6 +21,29 @@ namespace eyeofdrone
         public MainPage()
         {
             InitializeComponent();
+
+            this.cbProvider.ItemsSource = Enum.GetValues(typeof(MobileServiceAuthenticationProvider));
+            this.cbProvider.SelectedIndex = 0;
+        }
+
+        /// <summary>
+        /// Signs in with the selected provider, the e-mail and the password, and shows the user's
+        /// id, or the service's reason when it refuses.
+        /// </summary>
+        private async void btnLogin_Click(object sender, RoutedEventArgs e)
+        {
+            var token = new JObject();
+            token.Add("email", this.txtUserName.Text);
+            token.Add("password", this.txtUserPassword.Password);
+            try
+            {
+                MobileServiceUser user = await App.MobileService.LoginAsync((MobileServiceAuthenticationProvider)this.cbProvider.SelectedItem, token);
+                this.tbLoginStatus.Text = string.Format("Logged in as {0}", user.UserId);
+            }
+            catch (InvalidOperationException ex)
+            {
+                this.tbLoginStatus.Text = ex.Message;
+            }
         }
 
         private void dashboardBtn_Click(object sender, RoutedEventArgs e)

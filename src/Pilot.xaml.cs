@@ -178,8 +178,9 @@ namespace eyeofdrone
             locator.MovementThreshold = 1;
             locator.DesiredAccuracy = PositionAccuracy.High;
 
-            // Each press of Start adds another handler. A new session is also created, and all
-            // handlers then write rows under the newest session.
+            // The handler is removed before it is added, so however often Start is pressed one
+            // handler writes each position, under the newest session.
+            locator.PositionChanged -= locator_PositionChanged;
             locator.PositionChanged += locator_PositionChanged;
             
         }
@@ -221,7 +222,8 @@ namespace eyeofdrone
 
             BitmapImage b = new BitmapImage();
             Stream s = await sFile.OpenStreamForReadAsync();
-            // The displayed image and the later upload are both read from the stream s.
+            // The displayed image reads the stream s to its end; s is rewound before the upload
+            // reads it again.
             b.SetSource(s.AsRandomAccessStream());
             capturePost.Source = b;
 
@@ -246,7 +248,8 @@ namespace eyeofdrone
                 // The blob name is the item's ResourceName, which is the same string as
                 // pictureName.
                 CloudBlockBlob blob = container.GetBlockBlobReference(p.ResourceName);
-                await blob.UploadFromStreamAsync(s.AsRandomAccessStream());
+                s.Position = 0;
+                await blob.UploadFromStreamAsync(s);
                 s = null;
             }
         }
