@@ -78,6 +78,7 @@ namespace eyeofdrone
         private Common.ObservableDictionary defaultViewModel = new Common.ObservableDictionary();
 
         public MediaCapture mediaElement;
+        private Task previewTask;
         public Geolocator locator = new Geolocator();
         public ImageEncodingProperties imageProperties = ImageEncodingProperties.CreateJpeg();
 
@@ -157,8 +158,8 @@ namespace eyeofdrone
 
             // A constructor cannot await, so preview startup carries on after construction
             // returns. Until InitializeAsync has finished, mediaElement exists but is not
-            // initialised.
-            InitPreview();
+            // initialised, so a capture awaits previewTask first.
+            this.previewTask = InitPreview();
         }
 
         private async void startBtn_Click(object sender, RoutedEventArgs e)
@@ -211,6 +212,18 @@ namespace eyeofdrone
 
         private async void takePictureBtn_Click(object sender, RoutedEventArgs e)
         {
+            // The capture waits for the preview startup, and shows why it failed instead of
+            // using a camera that was never initialised.
+            try
+            {
+                await this.previewTask;
+            }
+            catch (Exception ex)
+            {
+                this.statusTxt.Text = ex.Message;
+                return;
+            }
+
             // A new GUID gives each capture its own file name in the local folder.
             string pictureName = String.Format("{0}.jpg", System.Guid.NewGuid());
             StorageFile sFile = await ApplicationData.Current.LocalFolder.CreateFileAsync(pictureName, 
@@ -221,7 +234,7 @@ namespace eyeofdrone
             await mediaElement.CapturePhotoToStorageFileAsync(imageProperties, sFile);
 
             BitmapImage b = new BitmapImage();
-            Stream s = await sFile.OpenStreamForReadAsync();
+            using Stream s = await sFile.OpenStreamForReadAsync();
             // The displayed image reads the stream s to its end; s is rewound before the upload
             // reads it again.
             b.SetSource(s.AsRandomAccessStream());
@@ -250,7 +263,6 @@ namespace eyeofdrone
                 CloudBlockBlob blob = container.GetBlockBlobReference(p.ResourceName);
                 s.Position = 0;
                 await blob.UploadFromStreamAsync(s);
-                s = null;
             }
         }
         /// <summary>
