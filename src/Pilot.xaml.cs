@@ -77,7 +77,7 @@ namespace eyeofdrone
         private Common.NavigationHelper navigationHelper;
         private Common.ObservableDictionary defaultViewModel = new Common.ObservableDictionary();
 
-        public MediaCapture mediaElement;
+        public MediaCapture mediaCapture;
         private Task previewTask;
         public Geolocator locator = new Geolocator();
         public ImageEncodingProperties imageProperties = ImageEncodingProperties.CreateJpeg();
@@ -130,15 +130,15 @@ namespace eyeofdrone
 
         public async Task InitPreview()
         {
-            // A new MediaCapture replaces any earlier one held in mediaElement.
-            mediaElement = new MediaCapture();
+            // A new MediaCapture replaces any earlier one held in mediaCapture.
+            mediaCapture = new MediaCapture();
 
-            await mediaElement.InitializeAsync();
+            await mediaCapture.InitializeAsync();
 
 
             // The preview element is given its source before StartPreviewAsync is called.
-            capturePreview.Source = mediaElement;
-            await mediaElement.StartPreviewAsync();
+            capturePreview.Source = mediaCapture;
+            await mediaCapture.StartPreviewAsync();
         }
 
         #endregion
@@ -157,7 +157,7 @@ namespace eyeofdrone
             this.mapControl.ZoomLevel = 15;
 
             // A constructor cannot await, so preview startup carries on after construction
-            // returns. Until InitializeAsync has finished, mediaElement exists but is not
+            // returns. Until InitializeAsync has finished, mediaCapture exists but is not
             // initialised, so a capture awaits previewTask first.
             this.previewTask = InitPreview();
         }
@@ -231,7 +231,7 @@ namespace eyeofdrone
 
             // This uses the MediaCapture created by InitPreview and the JPEG encoding chosen in
             // imageProperties.
-            await mediaElement.CapturePhotoToStorageFileAsync(imageProperties, sFile);
+            await mediaCapture.CapturePhotoToStorageFileAsync(imageProperties, sFile);
 
             BitmapImage b = new BitmapImage();
             using Stream s = await sFile.OpenStreamForReadAsync();
