@@ -126,7 +126,7 @@ namespace eyeofdrone
         {
         }
 
-        #region Location
+        #region Camera preview
 
         public async Task InitPreview()
         {
